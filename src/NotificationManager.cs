@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+using Assets.SimpleAndroidNotifications;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+
+public class NotificationManager {
+
+    public NotificationManager () {
+    
+    }
+
+    public static void InitNotification () {
+    
+    }
+
+    public static void RegisterNotification () {
+        ClearNotification ();
+        SetNotification (24, LanguageData.GetNotificationMassage(0));
+        SetNotification (48, LanguageData.GetNotificationMassage(2));
+        SetNotification (72, LanguageData.GetNotificationMassage(1));
+        SetNotification(168, LanguageData.GetNotificationMassage(2));
+    }
+
+    static void SetNotification(int hours, string message) {
+        Assets.SimpleAndroidNotifications.NotificationManager.Send(TimeSpan.FromHours((double)hours), "Cats Us", message, new Color(1, 1, 1), NotificationIcon.Bell);
+    }
+
+    public static void ClearNotification () {
+        Assets.SimpleAndroidNotifications.NotificationManager.CancelAll();
+    }
+}
