@@ -85,6 +85,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The loaded objects, kept ones included, in the order they were made.</summary>
+        public static GameObject[] SceneObjects() => objects.Where(InScene).ToArray();
+
         /// <summary>For the stand-ins: runs an action at the start of the next frame.</summary>
         public static void Later(Action action) => nextFrame.Add(action);
 

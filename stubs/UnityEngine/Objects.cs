@@ -223,17 +223,22 @@ namespace UnityEngine
         }
 
         /// <summary>Keeps the world position, rotation and scale, as Unity's SetParent does.</summary>
-        public void SetParent(Transform p)
+        public void SetParent(Transform p) => SetParent(p, true);
+
+        public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
             bool wasActive = owner.activeInHierarchy;
             Reparent(p);
-            position = pos;
-            rotation = rot;
-            Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-            localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+            }
             Engine.ActivationChanged(owner, wasActive);
         }
 
