@@ -39,7 +39,7 @@ public class GoalArea : Road
         int count = 0;
         while (count < 180)
         {
-            rb2.MovePosition(new Vector3(0, transform.position.y + 0.2f, 0));
+            rb2.MovePosition(new Vector3(0, transform.position.y + 0.2f, transform.position.z));
             yield return null;
             count++;
         }

@@ -107,6 +107,7 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         const float Touching = 0.02f;
+        const float Skin = 0.0001f;
         internal static readonly List<Collider> colliders = new List<Collider>();
         static readonly bool[,] ignored = new bool[32, 32];
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
@@ -219,7 +220,7 @@ namespace UnityEngine
             if (depth <= 0) return true;
             Rigidbody rb = moving.body;
             Vector3 push = Vector3.zero;
-            push[axis] = depth * sign;
+            push[axis] = (depth + Skin) * sign;
             rb.transform.position += push;
             if (rb.velocity[axis] * sign < 0)
             {
