@@ -147,4 +147,26 @@ public class JobTests : Play
         Assert.True(Game.GameStatus.IsPlaying);
         Assert.Equal("2", Text("LvLeftTx"));
     }
+
+    [Fact]
+    public void APowerDrinkMakesThePlayerBigAndInvincibleFor12Seconds()
+    {
+        Start(level: 3);
+        Do("tap 540 1000");
+        Transform drink = Engine.SceneObjects().First(o => o.tag == "Item").transform;
+        drink.position = Player.transform.position + new Vector3(0, 0, 6);
+        Assert.True(WaitFor(() => Game.PlayerStatus.IsInvincible, 1));
+        Assert.Equal(1, Count("[sound] PowerUp"));
+        Do("wait 2");
+        Assert.Equal(5f, Player.transform.localScale.x, 2);
+        Do("wait 4");
+        GameObject[] cubes = Enumerable.Range(0, 10).Select(i => Find("Cube" + i)).ToArray();
+        Assert.Equal(5, cubes.Count(c => c.activeSelf));
+        Do("wait 6");
+        Assert.False(Game.PlayerStatus.IsInvincible);
+        Assert.Equal(1, Count("[sound] PowerDown"));
+        Assert.True(Count("[sound] DestroyBarricade") > 0);
+        Do("wait 2");
+        Assert.Equal(1f, Player.transform.localScale.x, 2);
+    }
 }
