@@ -115,7 +115,7 @@ public class JobTests : Play
         Assert.Equal(2, DataManager.GetCurrentLv());
         Assert.Equal(20, Game.ScoreManager.LastStandCats);
         Assert.Equal(1, Count("[sound] GreatCheer"));
-        Assert.NotEqual(roomEnd, GameData.GetFloat("eEColorr", 1));
+        Assert.Equal(roomEnd * 0.25f, GameData.GetFloat("rSColorr", 0));
         Do("wait 1");
         Assert.True(Game.GameStatus.IsResult);
     }
@@ -168,5 +168,229 @@ public class JobTests : Play
         Assert.True(Count("[sound] DestroyBarricade") > 0);
         Do("wait 2");
         Assert.Equal(1f, Player.transform.localScale.x, 2);
+    }
+
+    [Fact]
+    public void AfterAGoalAtEveryFifthLevelTheSpecialOfferGivesPointsForAnAd()
+    {
+        Start(level: 2);
+        Do("click DebugLvUpBtn", "click DebugLvUpBtn");
+        PlayToResult();
+        Assert.True(Shown("TimeOfferOverlay"));
+        Assert.False(Get<TouchListener>().enabled);
+        int cp = DataManager.GetCurrentCp();
+        Do("wait 2.5");
+        Assert.Equal(Color.yellow, Find("OfferTimeTx").GetComponent<Text>().color);
+        Do("click OfferAdBtn");
+        Assert.False(Shown("TimeOfferOverlay"));
+        Assert.Equal(1, Count("[ad] reward ad shown"));
+        Do("wait 1");
+        Assert.Equal(cp + 1500, DataManager.GetCurrentCp());
+        Assert.Equal((cp + 1500).ToString("N0"), Text("CpTx"));
+        Assert.True(Get<TouchListener>().enabled);
+    }
+
+    [Fact]
+    public void SettingsToggleAndStoreSoundMusicAndVibration()
+    {
+        Start();
+        Do("click SettingBtn");
+        Assert.False(Get<TouchListener>().enabled);
+        Assert.True(Shown("HowToPanel"));
+        Do("click SeBtn", "click BgmBtn", "click VibeBtn");
+        Assert.All(new[] { "SeBtn", "BgmBtn", "VibeBtn" }, b =>
+        {
+            Assert.Equal("OFF", Find(b).transform.Find("ActiveTx").GetComponent<Text>().text);
+            Assert.Equal(Color.gray, Find(b).GetComponent<Image>().color);
+        });
+        Assert.False(GameData.GetBool("Se", true) || GameData.GetBool("Bgm", true) || GameData.GetBool("Vibe", true));
+        Assert.False(Get<AudioSource>().isPlaying);
+        Do("click BgmBtn");
+        Assert.Equal("ON", Find("BgmBtn").transform.Find("ActiveTx").GetComponent<Text>().text);
+        Assert.True(Get<AudioSource>().isPlaying);
+        Do("click RateBtn");
+        Assert.Equal(1, Count("[url] " + ReviewManager.STORE_URL));
+        Do("click SettingCloseBtn");
+        Assert.True(Get<TouchListener>().enabled);
+        Assert.False(Shown("SettingPanel"));
+    }
+
+    [Fact]
+    public void SkinsAreDraggedToUnlockedAndChosenThenTheGameReloadsWithThem()
+    {
+        Start(cp: 600);
+        Do("click SkinsBtn", "wait 0.3");
+        Assert.False(Get<TouchListener>().enabled);
+        Assert.Equal("Dr.Cat", Text("CharacterNameTx"));
+        Assert.Equal("500 CP", Text("UnlockCpTx"));
+        Color before = Find("UnlockBtn").GetComponent<Image>().color;
+        Do("wait 0.1");
+        Assert.NotEqual(before, Find("UnlockBtn").GetComponent<Image>().color);
+        Do("click UnlockBtn");
+        Assert.Equal(100, DataManager.GetCurrentCp());
+        Assert.True(DataManager.GetIsUnlockCharacter(2));
+        Do("click SelectPlayerBtn");
+        Assert.Equal("Selected", Text("SelectPlayerBtnTx"));
+        Assert.Equal(2, DataManager.GetPlayerCharacterId());
+        Do("touch 540 1000", "move 440 1000", "release", "wait 0.3");
+        Assert.Equal("Mameshiba", Text("CharacterNameTx"));
+        Assert.Equal("2,000 CP", Text("UnlockCpTx"));
+        Do("click UnlockBtn", "wait 0.1");
+        Assert.True(Shown("PromptOverlay"));
+        Assert.Equal(1, Count("[sound] Blip"));
+        Do("click FloorColorBtn");
+        Assert.Equal(1, DataManager.GetFloorColorId());
+        Do("click SkinsAdBtn", "wait 0.1");
+        Assert.Equal(600, DataManager.GetCurrentCp());
+        Do("click SkinsCloseBtn", "wait 0.1");
+        Assert.NotNull(Find("DrCat(Clone)"));
+        Assert.True(Game.GameStatus.IsReady);
+    }
+
+    [Fact]
+    public void AScoreShareSendsTheMessageTheLinkAndTheScreenshot()
+    {
+        Start();
+        PlayToResult();
+        Do("click ShareScoreBtn");
+        Assert.False(Get<TouchListener>().enabled);
+        Assert.True(Shown("LoadingOverlay"));
+        Assert.True(File.Exists(ScreenCaptureManager.ImagePath));
+        Do("wait 0.9");
+        Assert.Equal(0, Count("[share]"));
+        Do("wait 0.2");
+        long size = new FileInfo(ScreenCaptureManager.ImagePath).Length;
+        Assert.Equal(1, Count("[share] Now playing \"Cats Us\"!Get 42 Cats Point! #TORTELIO #CatsUs  | "
+            + ReviewManager.STORE_URL + " | " + ScreenCaptureManager.ImagePath + " (" + size + " bytes)"));
+        Assert.False(Shown("LoadingOverlay"));
+        Assert.True(Get<TouchListener>().enabled);
+    }
+
+    [Fact]
+    public void NoAdsAsksTheStoreThatDeclinesAndAPaidPurchaseStopsInterstitials()
+    {
+        Start(level: 40);
+        Do("click NoAdsBtn", "wait 0.1");
+        Assert.Equal(1, Count("[analytics] event connect_iap item_id=jp.tortelio.catsus.noads"));
+        Assert.Equal(1, Count("[store] purchase jp.tortelio.catsus.noads: declined"));
+        Assert.False(DataManager.IsNoAds);
+        Assert.Contains(Enumerable.Range(0, 40), i => Get<AdManager>().GetIsReadyInterstitial());
+        var noAds = new UnityEngine.Purchasing.Product(new UnityEngine.Purchasing.ProductDefinition("jp.tortelio.catsus.noads",
+            UnityEngine.Purchasing.ProductType.NonConsumable), new UnityEngine.Purchasing.ProductMetadata("USD"));
+        Get<IapManager>().ProcessPurchase(new UnityEngine.Purchasing.PurchaseEventArgs(noAds));
+        Assert.True(DataManager.IsNoAds);
+        Assert.Contains("NoAds\tTrue", File.ReadAllText(Path.Combine(SaveFolder, "gamedata.tsv")));
+        Assert.DoesNotContain(Enumerable.Range(0, 40), i => Get<AdManager>().GetIsReadyInterstitial());
+    }
+
+    [Fact]
+    public void ARewardedAdStopsTheMusicAndRewardsWhenTheAppComesBack()
+    {
+        Start();
+        Do("click SkinsBtn");
+        Find("SkinsAdBtn").GetComponent<Button>().onClick.Invoke();
+        Assert.False(Get<AudioSource>().isPlaying);
+        Assert.Equal(0, DataManager.GetCurrentCp());
+        Engine.Step();
+        Assert.Equal(500, DataManager.GetCurrentCp());
+        Assert.True(Get<AudioSource>().isPlaying);
+        Assert.Equal(1, Count("[analytics] event watched_reward_ads reward_type=CpNormalOffer"));
+    }
+
+    [Fact]
+    public void GoingToTheBackgroundSchedulesFourRemindersThatComingBackCancels()
+    {
+        Start();
+        Do("pause");
+        Assert.Equal(1, Count("[notification] in 24 h: Cats Us: mew...(Help us...)"));
+        Assert.Equal(1, Count("[notification] in 48 h: "));
+        Assert.Equal(1, Count("[notification] in 72 h: "));
+        Assert.Equal(1, Count("[notification] in 168 h: "));
+        Assert.Equal(1, Count("[notification] cancel all"));
+        Do("resume");
+        Assert.Equal(2, Count("[notification] cancel all"));
+    }
+
+    [Fact]
+    public void OnAJapaneseDeviceTheTextsAreJapanese()
+    {
+        Start();
+        System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("ja-JP");
+        Start();
+        Assert.Equal("タップでスタート", Text("TapToStart"));
+        Do("click SkinsBtn", "wait 0.1");
+        Assert.Equal("ネコ太郎", Text("CharacterNameTx"));
+        Assert.Equal("選択中", Text("SelectPlayerBtnTx"));
+        Do("pause");
+        Assert.Equal(1, Count("[notification] in 24 h: Cats Us: ニャー…（助けて…）"));
+        Do("click ShareSkinBtn", "wait 1.1");
+        Assert.Equal(1, Count("[share] キャッツアスをプレイ中！ #TORTELIO #CatsUs "));
+    }
+
+    [Fact]
+    public void TheDebugButtonsRaiseAndLowerTheStoredLevel()
+    {
+        Start(level: 7);
+        Do("click DebugLvUpBtn");
+        Assert.Equal(8, DataManager.GetCurrentLv());
+        Assert.Equal("8", Text("LvLeftTx"));
+        Assert.Equal("9", Text("LvRightTx"));
+        Do("click DebugLvDownBtn", "click DebugLvDownBtn");
+        Assert.Equal(6, DataManager.GetCurrentLv());
+        Assert.Equal("6", Text("LvLeftTx"));
+    }
+
+    [Fact]
+    public void ScreensAndEventsReachTheAnalyticsServices()
+    {
+        Start();
+        PlayToResult();
+        string[] lines = Output.Split('\n').Where(l => l.StartsWith("[analytics]")).ToArray();
+        Assert.Equal(new[] { "[analytics] screen Ready", "[analytics] event game_start lv=1 item_id=0 item_name=BossCat",
+            "[analytics] screen Play", "[analytics] screen Goal", "[analytics] screen Result",
+            "[analytics] event game_result lv=2 was_goal=True was_continue=False score=42" }, lines);
+    }
+
+    [Fact]
+    public void TheLastScreenshotIsReadBackAsATextureOfItsSize()
+    {
+        Start();
+        ScreenCaptureManager.Capture();
+        Engine.Step();
+        Texture2D texture = ScreenCaptureManager.GetCaptureTexture2D();
+        Assert.Equal(1080, texture.width);
+        Assert.Equal(1920, texture.height);
+    }
+
+    [Fact]
+    public void TextFilesAreReadByTheirFirstLineWrittenAndSplit()
+    {
+        string path = Path.Combine(SaveFolder, "text.txt");
+        File.Delete(path);
+        Assert.Null(TextFileManager.ReadLocalFile(path));
+        Assert.True(TextFileManager.WriteLocalFile(path, "a\tb\nc"));
+        Assert.Equal("a\tb", TextFileManager.ReadLocalFile(path));
+        Assert.Equal(new[] { new[] { "a", "b" }, new[] { "c" } }, TextFileManager.FormatTsvToList("a\tb\nc"));
+        Assert.Equal(new[] { new[] { "1", "", "2" } }, TextFileManager.FormatCsvToList("1,,2"));
+    }
+
+    [Fact]
+    public void SoundsPlayWhileSeIsOnAndThePowerKickVibratesWhileVibeIsOn()
+    {
+        Start(level: 3);
+        Do("click SettingBtn", "click SeBtn", "click SettingCloseBtn");
+        Assert.Equal(1, Count("[sound] TapBtn"));
+        Do("click SettingBtn", "click SeBtn", "click SettingCloseBtn");
+        Assert.Equal(3, Count("[sound] TapBtn"));
+        Do("tap 540 1000");
+        Game.BecomeInvicible();
+        Do("wait 2");
+        Assert.Equal(1, Count("[vibrate]"));
+        DataManager.ToggleSettingEnabled(DataManager.Setting.Vibe);
+        Game.BecomeNormal();
+        Do("wait 2");
+        Game.BecomeInvicible();
+        Do("wait 2");
+        Assert.Equal(1, Count("[vibrate]"));
     }
 }
