@@ -393,4 +393,33 @@ public class JobTests : Play
         Do("wait 2");
         Assert.Equal(1, Count("[vibrate]"));
     }
+
+    [Fact]
+    public void ProgressAndSettingsAreReadBackAtTheNextStart()
+    {
+        string folder = Path.Combine(SaveFolder, "progress");
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        string first = Host("wait 0.1", "screen", "click SettingBtn", "click SeBtn", "click SettingCloseBtn", "tap 540 1000", "wait 30");
+        Assert.Contains("  CpTx: 0", first);
+        string second = Host("wait 0.1", "screen", "click SettingBtn", "screen");
+        Assert.Contains("  CpTx: 42", second);
+        Assert.Contains("  LvLeftTx: 2", second);
+        Assert.Contains("  SeBtnTx: SE\n  ActiveTx: OFF", second);
+
+        string Host(params string[] commands)
+        {
+            var start = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + typeof(Host).Assembly.Location + "\" --seed 1")
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true
+            };
+            start.Environment["PERSISTENT_DATA_PATH"] = folder;
+            start.Environment["LC_ALL"] = "C.UTF-8";
+            using var host = System.Diagnostics.Process.Start(start);
+            host.StandardInput.Write(string.Join("\n", commands) + "\n");
+            host.StandardInput.Close();
+            string output = host.StandardOutput.ReadToEnd();
+            host.WaitForExit();
+            return output;
+        }
+    }
 }
