@@ -35,7 +35,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, int> integers = new Dictionary<string, int>();
         public void SetInteger(string name, int value) => integers[name] = value;
-        public int GetInteger(string name) => integers.TryGetValue(name, out int v) ? v : 0;
     }
 
     public class ParticleSystem : Component

@@ -42,7 +42,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.FrameTime;
-        public static float time => (float)Engine.time;
     }
 
     public static class Screen
