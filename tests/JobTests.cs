@@ -74,9 +74,7 @@ public class JobTests : Play
     [Fact]
     public void HittingABarricadeFromTheFrontIsAGameOver()
     {
-        Start(level: 12, seed: 3);
-        Do("tap 540 1000");
-        Assert.True(WaitFor(() => Game.GameStatus.IsGameOver, 10));
+        RunIntoABarricade();
         Assert.Equal(1, Count("[analytics] screen GameOver"));
         Assert.Equal(1, Count("[sound] Damage"));
         Assert.True(Find("DamageFx").GetComponent<ParticleSystem>().isPlaying);
@@ -86,9 +84,7 @@ public class JobTests : Play
     [Fact]
     public void GameOverOffersAContinueThatResumesTheRunInvincible()
     {
-        Start(level: 12, seed: 3);
-        Do("tap 540 1000");
-        WaitFor(() => Game.GameStatus.IsGameOver, 10);
+        RunIntoABarricade();
         Do("wait 1.9");
         Assert.False(Shown("ContinuePanel"));
         Do("wait 1.6");

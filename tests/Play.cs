@@ -80,6 +80,14 @@ public abstract class Play : IDisposable
     protected string Output => output.ToString();
     protected int Count(string line) => Regex.Matches(Output, "^" + Regex.Escape(line), RegexOptions.Multiline).Count;
 
+    /// <summary>Starts a level whose course puts a barricade in the way, and runs straight into it.</summary>
+    protected void RunIntoABarricade()
+    {
+        Start(level: 12, seed: 3);
+        Do("tap 540 1000");
+        Assert.True(WaitFor(() => Game.GameStatus.IsGameOver, 10));
+    }
+
     /// <summary>Plays from the tap to the result, running straight ahead.</summary>
     protected static void PlayToResult()
     {

@@ -194,9 +194,7 @@ public class RuleTests : Play
     [Fact]
     public void LettingTheContinueRunOutShowsTheResult()
     {
-        Start(level: 12, seed: 3);
-        Do("tap 540 1000");
-        WaitFor(() => Game.GameStatus.IsGameOver, 10);
+        RunIntoABarricade();
         Do("wait 5.1");
         Assert.False(Shown("ContinuePanel"));
         Assert.True(Game.GameStatus.IsResult);
@@ -206,9 +204,7 @@ public class RuleTests : Play
     [Fact]
     public void AContinuedRunThatEndsPlaysTheRewardedAdBeforeItsResult()
     {
-        Start(level: 12, seed: 3);
-        Do("tap 540 1000");
-        WaitFor(() => Game.GameStatus.IsGameOver, 10);
+        RunIntoABarricade();
         Do("wait 2.1", "click ContinueBtn");
         Assert.True(WaitFor(() => Game.GameStatus.IsResult, 60));
         string output = Output;

@@ -52,7 +52,7 @@ namespace UnityEngine
         /// <summary>Drops every object, kept ones too, and loads the scene: a fresh start of the app.</summary>
         public static void Start(string scene)
         {
-            foreach (GameObject go in objects.ToArray()) go.kept = false;
+            foreach (GameObject go in objects) go.kept = false;
             routines.Clear();
             invokes.Clear();
             nextFrame.Clear();

@@ -128,13 +128,10 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var boxes = new List<Box>();
-            var bodies = new HashSet<Rigidbody>();
             foreach (Collider c in colliders)
             {
                 if (!(c is BoxCollider bc) || c.destroyed || !c.gameObject.activeInHierarchy || !Engine.InScene(c.gameObject)) continue;
-                Rigidbody rb = c.attachedRigidbody;
-                boxes.Add(new Box { col = bc, body = rb });
-                if (Moving(rb)) bodies.Add(rb);
+                boxes.Add(new Box { col = bc, body = c.attachedRigidbody });
             }
             foreach (Component c in Engine.components)
             {
