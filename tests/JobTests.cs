@@ -395,7 +395,7 @@ public class JobTests : Play
     {
         string folder = Path.Combine(SaveFolder, "progress");
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        string first = Host("wait 0.1", "screen", "click SettingBtn", "click SeBtn", "click SettingCloseBtn", "tap 540 1000", "wait 30");
+        string first = Host("wait 0.1", "screen", "tap 540 1000", "wait 30", "click SettingBtn", "click SeBtn", "click SettingCloseBtn");
         Assert.Contains("  CpTx: 0", first);
         string second = Host("wait 0.1", "screen", "click SettingBtn", "screen");
         Assert.Contains("  CpTx: 42", second);

@@ -1,6 +1,7 @@
 /*
  * The game's save store. Values are kept in memory and read from one file under persistentDataPath
- * on first use; Flush writes them back as one line of tab-separated keys and values. Numbers are
+ * on first use; every Set writes them back through Flush as one line of tab-separated keys and
+ * values, so a set value is kept however the app ends, as PlayerPrefs keeps it. Numbers are
  * written in the invariant culture, and a missing file means every default.
  */
 using System.Collections.Generic;
@@ -52,6 +53,7 @@ namespace talbelio
         public static void SetInt(string key, int value)
         {
             Data[key] = value.ToString(CultureInfo.InvariantCulture);
+            Flush();
         }
 
         public static float GetFloat(string key, float defaultValue)
@@ -63,6 +65,7 @@ namespace talbelio
         public static void SetFloat(string key, float value)
         {
             Data[key] = value.ToString("R", CultureInfo.InvariantCulture);
+            Flush();
         }
 
         public static bool GetBool(string key, bool defaultValue)
@@ -74,6 +77,7 @@ namespace talbelio
         public static void SetBool(string key, bool value)
         {
             Data[key] = value.ToString();
+            Flush();
         }
 
         //! ファイルに書き出す
