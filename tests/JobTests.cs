@@ -321,6 +321,7 @@ public class JobTests : Play
         Assert.Equal(1, Count("[notification] in 24 h: Cats Us: ニャー…（助けて…）"));
         Do("click ShareSkinBtn", "wait 1.1");
         Assert.Equal(1, Count("[share] キャッツアスをプレイ中！ #TORTELIO #CatsUs "));
+        Assert.Equal(0, Count("[exception]"));
     }
 
     [Fact]
