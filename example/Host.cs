@@ -16,6 +16,7 @@ public static class Host
         if (at >= 0) UnityEngine.Random.InitState(int.Parse(args[at + 1]));
         GameScene.Register();
         Engine.Start(AppScene.Game.ToString());
+        Engine.Step(); // the first frame is drawn before the player can touch anything
         string line;
         while ((line = Console.ReadLine()) != null) Execute(line);
         return 0;

@@ -398,7 +398,7 @@ public class JobTests : Play
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
         string first = Host("wait 0.1", "screen", "tap 540 1000", "wait 30", "click SettingBtn", "click SeBtn", "click SettingCloseBtn");
         Assert.Contains("  CpTx: 0", first);
-        string second = Host("wait 0.1", "screen", "click SettingBtn", "screen");
+        string second = Host("click SettingBtn", "screen");
         Assert.Contains("  CpTx: 42", second);
         Assert.Contains("  LvLeftTx: 2", second);
         Assert.Contains("  SeBtnTx: SE\n  ActiveTx: OFF", second);
