@@ -204,7 +204,7 @@ public class SkinsUi : MonoBehaviour {
             else if (t.phase == TouchPhase.Moved) {
                 TapMove(t.position.x);
             }
-            else if (t.phase == TouchPhase.Ended) {
+            else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {
                 TapOff(t.position.x);
             }
 
