@@ -12,6 +12,11 @@ public class TimeOfferOverlay : MonoBehaviour {
     private Text timeTx;
     private float timeElapsed = 0f;
     private Action rewardCallback;
+    private Color normalColor;
+
+    private void Awake() {
+        normalColor = timeTx.color;
+    }
 
     public void Active(Action<bool> _closeCallback, Action _rewardCallback) {
         this.gameObject.SetActive(true);
@@ -20,8 +25,9 @@ public class TimeOfferOverlay : MonoBehaviour {
         rewardCallback = _rewardCallback;
 
         // Active must run before the overlay updates, because Disactive calls closeCallback
-        // without a null check.
+        // without a null check. The label starts each showing in its normal color.
         timeElapsed = 5f;
+        timeTx.color = normalColor;
     }
 
     public void Disactive() {
