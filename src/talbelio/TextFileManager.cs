@@ -41,8 +41,15 @@ namespace talbelio
             StreamWriter _file = null;
 
             // CreateText replaces any existing file at path, so each call overwrites rather than
-            // appends; WriteLine also adds a trailing newline.
-            _file = File.CreateText(path);
+            // appends; WriteLine also adds a trailing newline. A file that can't be opened gives
+            // null, so the method returns false.
+            try
+            {
+                _file = File.CreateText(path);
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+            }
 
             if (_file == null)
             {   //!ファイルが開けない場合
