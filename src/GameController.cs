@@ -114,13 +114,13 @@ public class GameController : MonoBehaviour
 
     public void CheckGameOver()
     {
-        if (IsAvailableContinue() && SingletonMonoBehaviour<AdManager>.Instance.GetIsReadyReward())
+        if (IsAvailableContinue() && AdManager.Instance.GetIsReadyReward())
         {
             uiController.Continue();
         }
         else if (status.WasContinue)
         {
-            SingletonMonoBehaviour<AdManager>.Instance.ShowReward(Result, AdManager.RewardType.Continue);
+            AdManager.Instance.ShowReward(Result, AdManager.RewardType.Continue);
         }
         else
         {
@@ -144,7 +144,7 @@ public class GameController : MonoBehaviour
 
         if (status.WasContinue)
         {
-            SingletonMonoBehaviour<AdManager>.Instance.ShowReward(Goal, AdManager.RewardType.Continue);
+            AdManager.Instance.ShowReward(Goal, AdManager.RewardType.Continue);
         }
         else
         {
@@ -190,9 +190,9 @@ public class GameController : MonoBehaviour
     }
 
     public void ShowedResult() {
-        if (GameStatus.WasGoal && SingletonMonoBehaviour<AdManager>.Instance.GetIsReadySpecialOffer())
+        if (GameStatus.WasGoal && AdManager.Instance.GetIsReadySpecialOffer())
         {
-            SingletonMonoBehaviour<OverlayUiController>.Instance.TimeOffer(SetTapEnabled, uiController.UpdateCatsPoint);
+            OverlayUiController.Instance.TimeOffer(SetTapEnabled, uiController.UpdateCatsPoint);
             return;
         }
         else if (GameStatus.WasGoal) {
@@ -204,13 +204,13 @@ public class GameController : MonoBehaviour
 
         if (!DataManager.IsGdpr)
         {
-            SingletonMonoBehaviour<OverlayUiController>.Instance.GdprOffer(SetTapEnabled, uiController.UpdateCatsPoint);
+            OverlayUiController.Instance.GdprOffer(SetTapEnabled, uiController.UpdateCatsPoint);
         }
         else
         {
-            if (SingletonMonoBehaviour<AdManager>.Instance.GetIsReadyInterstitial() && !status.WasContinue)
+            if (AdManager.Instance.GetIsReadyInterstitial() && !status.WasContinue)
             {
-                SingletonMonoBehaviour<AdManager>.Instance.ShowInterstitial();
+                AdManager.Instance.ShowInterstitial();
             }
             SetTapEnabled(true);
         }
@@ -248,14 +248,14 @@ public class GameController : MonoBehaviour
     private void Next()
     {
         AppManager.IsAutoRun = true;
-        SingletonMonoBehaviour<AppManager>.Instance.ChangeScene(AppScene.Game);
+        AppManager.Instance.ChangeScene(AppScene.Game);
     }
 
     public void ReloadGame()
     {
         AppManager.IsAutoRun = false;
-        SingletonMonoBehaviour<OverlayUiController>.Instance.Loading(false, true, 1f);
-        SingletonMonoBehaviour<AppManager>.Instance.ChangeScene(AppScene.Game);
+        OverlayUiController.Instance.Loading(false, true, 1f);
+        AppManager.Instance.ChangeScene(AppScene.Game);
     }
 
     public void UpdateScore()
