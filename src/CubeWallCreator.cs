@@ -63,7 +63,7 @@ public class CubeWallCreator : GameBehaviour
         walls = new List<GameObject>();
         for (int z = -20; z < roomPosZ; z += WALL_Z)
         {
-            float rate = (float)z / (float)roomPosZ;
+            float rate = (float)z / roomPosZ;
             float red = Mathf.Lerp(start.r, end.r, rate);
             float green = Mathf.Lerp(start.g, end.g, rate);
             float blue = Mathf.Lerp(start.b, end.b, rate);

@@ -62,7 +62,7 @@ public class FlatRoad : Road
                 {
                     continue;
                 }
-                outZ = z + (20) + 5;
+                outZ = z + 20 + 5;
                 float zRand = Random.value;
                 if (zRand < 0.1f)
                 {

@@ -23,7 +23,7 @@ public class NotificationManager {
     }
 
     static void SetNotification(int hours, string message) {
-        Assets.SimpleAndroidNotifications.NotificationManager.Send(TimeSpan.FromHours((double)hours), "Cats Us", message, new Color(1, 1, 1), NotificationIcon.Bell);
+        Assets.SimpleAndroidNotifications.NotificationManager.Send(TimeSpan.FromHours(hours), "Cats Us", message, new Color(1, 1, 1), NotificationIcon.Bell);
     }
 
     public static void ClearNotification () {

@@ -15,7 +15,7 @@ public class RoadBlock : MonoBehaviour
     void Start()
     {
         BoxCollider box = GetComponent<BoxCollider>();
-        int half = (Mathf.RoundToInt(box.size.x / 2));
+        int half = Mathf.RoundToInt(box.size.x / 2);
 
         for (int z = 0; z < box.size.z; z += 2)
         {

@@ -30,7 +30,7 @@ public class SkinStatusChanger : MonoBehaviour {
         isUnlock = _isUnlock;
 
         Renderer render = GetComponentInChildren<Renderer>();
-        float a = 0.90588236f;
+        float a = CharacterManager.MATERIAL_COLOR;
         if (!isUnlock) {
             // Locked skins get a dark gray tint of 0.1 on each channel.
             a = 0.1f;

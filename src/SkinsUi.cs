@@ -258,7 +258,7 @@ public class SkinsUi : MonoBehaviour {
         // The loop counts from 0 to 10, which is 11 frames, and the last frame sets the lerp
         // factor to exactly 1, so the row lands on the target.
         while (count <= 10) {
-            characterRow.transform.localPosition = new Vector3(Mathf.Lerp(-currentRowX, -targetRowX, (float)count / 10f), 0, 0);
+            characterRow.transform.localPosition = new Vector3(Mathf.Lerp(-currentRowX, -targetRowX, count / 10f), 0, 0);
 
             yield return null;
             count++;

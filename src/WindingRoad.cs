@@ -34,7 +34,7 @@ public class WindingRoad : Road
                 break;
             }
 
-            isLeft = Random.value >= 0.5f ? true : false;
+            isLeft = Random.value >= 0.5f;
 
             // 端へ行き過ぎたらフラグ逆
             if (right >= 2)
