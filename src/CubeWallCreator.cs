@@ -13,7 +13,7 @@ public class CubeWallCreator : GameBehaviour
     const int WALL_Z = 4;
 
     // プレイヤーの位置座標がこの数値に達したら、古い箱を削除するための値
-    int lastDeletePlayerPOsZ;
+    int lastDeletePlayerPosZ;
 
     List<GameObject> walls;
 
@@ -71,12 +71,12 @@ public class CubeWallCreator : GameBehaviour
             CreateWall(z, new Color(red, green, blue));
         }
 
-        lastDeletePlayerPOsZ = 16;
+        lastDeletePlayerPosZ = 16;
     }
 
     void Update()
     {
-        if (lastDeletePlayerPOsZ <= gc.Player.transform.position.z)
+        if (lastDeletePlayerPosZ <= gc.Player.transform.position.z)
         {
             // 4つ分破壊
             for (int i = 0; i < WALL_Z; i++)
@@ -88,19 +88,19 @@ public class CubeWallCreator : GameBehaviour
             walls.RemoveRange(0, WALL_Z);
 
             // 次の壊すz座標
-            lastDeletePlayerPOsZ += WALL_Z * WALL_Z;
+            lastDeletePlayerPosZ += WALL_Z * WALL_Z;
         }
 
         if (!isSpeedRoom)
         {
             return;
         }
-        Color mat = new Color(
+        Color roomColor = new Color(
                     Mathf.Lerp(defaultRoomColor.r, 1, redR),
                     Mathf.Lerp(defaultRoomColor.g, 0, redR),
                     Mathf.Lerp(defaultRoomColor.b, 0, redR));
 
-        roomUnlitMat.color = mat;
+        roomUnlitMat.color = roomColor;
         if (isToRed)
         {
             redR += 0.01f;

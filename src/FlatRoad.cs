@@ -17,22 +17,22 @@ public class FlatRoad : Road
         //------------------------------------------------------------------
 
         // 猫の配置開始地点
-        int catStartPosX = posZ.Equals(0) ? 25 : 5;
+        int catStartPosZ = posZ.Equals(0) ? 25 : 5;
         float moveX = Random.Range(-3, 4);
 
         // このz座標を超えたときは生成しないようにする(ゲートの前では生成しない)
         int outZ = 0;
-        for (int z = catStartPosX; z <= size - 5; z += 5)
+        for (int z = catStartPosZ; z <= size - 5; z += 5)
         {
             InstantiateWithPosition(companionOrigin, transform, moveX, 0, z);
             cats++;
 
-            float randY = Random.value;
-            if (randY < 0.33f)
+            float randX = Random.value;
+            if (randX < 0.33f)
             {
                 moveX += 2;
             }
-            else if (randY < 0.66f)
+            else if (randX < 0.66f)
             {
                 moveX -= 2;
             }
@@ -86,8 +86,8 @@ public class FlatRoad : Road
         {
             return;
         }
-        catStartPosX = posZ.Equals(0) ? 25 : 0;
-        for (int z = catStartPosX; z <= 95; z += 5)
+        catStartPosZ = posZ.Equals(0) ? 25 : 0;
+        for (int z = catStartPosZ; z <= 95; z += 5)
         {
             // ついたてをランダムに生成する
             if (Random.value > 0.5f)

@@ -10,17 +10,17 @@ public class WindingRoad : Road
         base.Init(companionOrigin, trapOrigins, posZ);
 
         // 全体の曲がる上限
-        int ninety = Random.Range(5, 10);
+        int turnCount = Random.Range(5, 10);
 
         int right = Random.Range(-3, 4);
         bool isLeft = false;
-        for (int i = 0; i <= ninety; i++)
+        for (int i = 0; i <= turnCount; i++)
         {
-            float xHalf = 8;
+            float blockSizeZ = 8;
 
             GameObject block = InstantiateWithPosition(roadBlockOrigin, transform, right, 0, size);
-            block.GetComponent<RoadBlock>().SetSize(2, xHalf);
-            size += xHalf;
+            block.GetComponent<RoadBlock>().SetSize(2, blockSizeZ);
+            size += blockSizeZ;
 
             for (int j = 0; j <= 3; j++)
             {
@@ -29,7 +29,7 @@ public class WindingRoad : Road
             }
 
             // 最後はループから抜ける
-            if (i == ninety)
+            if (i == turnCount)
             {
                 break;
             }
@@ -55,10 +55,10 @@ public class WindingRoad : Road
                 right--;
             }
 
-            float yHalf = 4;
+            float miniBlockSizeZ = 4;
             GameObject miniBlock = InstantiateWithPosition(roadBlockOrigin, transform, right, 0, size);
-            miniBlock.GetComponent<RoadBlock>().SetSize(4, yHalf);
-            size += yHalf;
+            miniBlock.GetComponent<RoadBlock>().SetSize(4, miniBlockSizeZ);
+            size += miniBlockSizeZ;
             // 小さい箇所だけついたてを出現させる
             if (Random.value > 0.5f && CourseLevelManager.GetIsBarricadeInWinding())
             {
