@@ -93,7 +93,7 @@ public class CourseCreator : GameBehaviour
 
         createdCats += road.GetSumCats();
 
-        if (lastRoadType == (int)RoadType.Flat && CourseLevelManager.GetIsInvinsibleDrink())
+        if (lastRoadType == (int)RoadType.Flat && CourseLevelManager.GetIsInvincibleDrink())
         {
             bool isFarway = (setCoursePosZ / GetDistanceToGoal() >= 0.4f && lastSetInvincibleDrinkPos == 0);
             bool isCluster = (setCoursePosZ - lastSetInvincibleDrinkPos >= 160 && Random.value > 0.5f);

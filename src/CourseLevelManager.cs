@@ -75,7 +75,7 @@ public static class CourseLevelManager
         return (int)roadType + 1;
     }
 
-    public static bool GetIsInvinsibleDrink()
+    public static bool GetIsInvincibleDrink()
     {
         return (availableCourseNo >= 1);
     }

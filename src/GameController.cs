@@ -220,7 +220,7 @@ public class GameController : MonoBehaviour
     {
         status.Play();
         status.WasContinue = true;
-        BecomeInvicible();
+        BecomeInvincible();
     }
 
     public void TryNext()
@@ -263,7 +263,7 @@ public class GameController : MonoBehaviour
         scoreManager.AddCompanion();
     }
 
-    public void BecomeInvicible()
+    public void BecomeInvincible()
     {
         indicator.Active();
         if (playerStatus.IsInvincible)

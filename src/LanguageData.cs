@@ -104,7 +104,7 @@ public class LanguageData
     /// Level 0 and level 1 each get their own text, and every other value, including negatives,
     /// gets the third text.
     /// </summary>
-    public static string GetNotificationMassage(int level)
+    public static string GetNotificationMessage(int level)
     {
         if (level == 0)
         {

@@ -16,10 +16,10 @@ public class NotificationManager {
 
     public static void RegisterNotification () {
         ClearNotification ();
-        SetNotification (24, LanguageData.GetNotificationMassage(0));
-        SetNotification (48, LanguageData.GetNotificationMassage(2));
-        SetNotification (72, LanguageData.GetNotificationMassage(1));
-        SetNotification(168, LanguageData.GetNotificationMassage(2));
+        SetNotification (24, LanguageData.GetNotificationMessage(0));
+        SetNotification (48, LanguageData.GetNotificationMessage(2));
+        SetNotification (72, LanguageData.GetNotificationMessage(1));
+        SetNotification(168, LanguageData.GetNotificationMessage(2));
     }
 
     static void SetNotification(int hours, string message) {

@@ -42,7 +42,7 @@ public class Player : RigidBodyBehaviour
         }
     }
 
-    public bool IsResutl
+    public bool IsResult
     {
         get
         {
@@ -56,7 +56,7 @@ public class Player : RigidBodyBehaviour
         {
             return (IsDown
                     || IsGoal
-                    || IsResutl);
+                    || IsResult);
         }
     }
 
@@ -293,7 +293,7 @@ public class Player : RigidBodyBehaviour
         else if (collision.gameObject.tag == "Item")
         {
             Destroy(collision.gameObject);
-            gc.BecomeInvicible();
+            gc.BecomeInvincible();
         }
     }
 
@@ -325,7 +325,7 @@ public class Player : RigidBodyBehaviour
 
     void FixedUpdate()
     {
-        if (transform.position.y <= -8 && !IsResutl && !IsDown)
+        if (transform.position.y <= -8 && !IsResult && !IsDown)
         {
             // Gameover処理を強制的に実行するために isPlaying フラグを無視
             GameOver();

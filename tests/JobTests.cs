@@ -380,13 +380,13 @@ public class JobTests : Play
         Do("click SettingBtn", "click SeBtn", "click SettingCloseBtn");
         Assert.Equal(3, Count("[sound] TapBtn"));
         Do("tap 540 1000");
-        Game.BecomeInvicible();
+        Game.BecomeInvincible();
         Do("wait 2");
         Assert.Equal(1, Count("[vibrate]"));
         DataManager.ToggleSettingEnabled(DataManager.Setting.Vibe);
         Game.BecomeNormal();
         Do("wait 2");
-        Game.BecomeInvicible();
+        Game.BecomeInvincible();
         Do("wait 2");
         Assert.Equal(1, Count("[vibrate]"));
     }

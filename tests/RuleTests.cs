@@ -96,7 +96,7 @@ public class RuleTests : Play
         CourseLevelManager.Init();
         Assert.Equal(goalZ, CourseLevelManager.GetGoalMinPosZ());
         Assert.Equal(roadTypes, CourseLevelManager.GetAvailableRoadType());
-        Assert.Equal(barricade, CourseLevelManager.GetIsBarricade() && CourseLevelManager.GetIsInvinsibleDrink());
+        Assert.Equal(barricade, CourseLevelManager.GetIsBarricade() && CourseLevelManager.GetIsInvincibleDrink());
         Assert.Equal(truck, CourseLevelManager.GetIsTruck());
         Assert.Equal(level % 5 == 0 ? 16 : 12, CourseLevelManager.Speed);
     }
@@ -117,13 +117,13 @@ public class RuleTests : Play
     public void JapaneseTextsAndNotificationsByLevel()
     {
         Assert.Equal("Free", LanguageData.GetText("Free"));
-        Assert.Equal("mew------!!(Please...Help!)", LanguageData.GetNotificationMassage(1));
+        Assert.Equal("mew------!!(Please...Help!)", LanguageData.GetNotificationMessage(1));
         CultureInfo.CurrentUICulture = new CultureInfo("ja-JP");
         Assert.Equal("解放", LanguageData.GetText("Free"));
-        Assert.Equal("ニャー…（助けて…）", LanguageData.GetNotificationMassage(0));
-        Assert.Equal("ニャーーーー！（お願い！助けて！）", LanguageData.GetNotificationMassage(1));
-        Assert.Equal("ニャー！ニャー！ニャー！ニャーーー！（翻訳不可）", LanguageData.GetNotificationMassage(2));
-        Assert.Equal(LanguageData.GetNotificationMassage(2), LanguageData.GetNotificationMassage(-1));
+        Assert.Equal("ニャー…（助けて…）", LanguageData.GetNotificationMessage(0));
+        Assert.Equal("ニャーーーー！（お願い！助けて！）", LanguageData.GetNotificationMessage(1));
+        Assert.Equal("ニャー！ニャー！ニャー！ニャーーー！（翻訳不可）", LanguageData.GetNotificationMessage(2));
+        Assert.Equal(LanguageData.GetNotificationMessage(2), LanguageData.GetNotificationMessage(-1));
         Assert.Equal("リー", CharacterManager.GetCharaName(4).Substring(0, 2));
     }
 
@@ -181,9 +181,9 @@ public class RuleTests : Play
     {
         Start();
         Do("tap 540 1000");
-        Game.BecomeInvicible();
+        Game.BecomeInvincible();
         Do("wait 4");
-        Game.BecomeInvicible();
+        Game.BecomeInvincible();
         Assert.Equal(2, Count("[sound] PowerUp"));
         Do("wait 11.8");
         Assert.True(Game.PlayerStatus.IsInvincible);
