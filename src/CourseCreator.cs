@@ -81,7 +81,7 @@ public class CourseCreator : GameBehaviour
         {
             lastRoadType = (int)RoadType.Goal;
             isSetGoal = true;
-            this.GameController.RoomCreator.SetGoal(setCoursePosZ);
+            gc.RoomCreator.SetGoal(setCoursePosZ);
         }
         else
         {

@@ -41,7 +41,7 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour
         }
     }
 
-    // Awake time Instance check and de
+    // Awake time Instance check and delete
 	protected void Awake() {
         //! インスタンスが重複している場合は自身を削除
 		CheckInstance();

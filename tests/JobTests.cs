@@ -1,4 +1,4 @@
-// One short test a job of ../shared/JOBS.md, through the game as the example host joins it.
+// One short test for each thing the game does, through the game as the example host joins it.
 using System.IO;
 using System.Linq;
 using talbelio;
